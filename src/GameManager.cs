@@ -94,6 +94,7 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 
+		isDoGameOverCalled = true;
 		OnGameOver ();
 		AnalyticsService.ReportScore(ScoreManager.score);
 		GlobalData.isToStartMainGame = false;
