@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine...): Application, PlayerPrefs, Resources, Debug, Screen, Social, Analytics and AndroidJavaClass.
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.SocialPlatforms, UnityEngine.Analytics): Application, PlayerPrefs, Resources, Debug, Screen, Social, Analytics and AndroidJavaClass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,279 +10,238 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-    public enum SystemLanguage
-    {
-        Arabic, Chinese, Dutch, English, French, German, Greek, Hebrew, Indonesian, Italian, Japanese,
-        Korean, Polish, Portuguese, Romanian, Russian, Spanish, Swedish, Turkish, Vietnamese, Unknown
-    }
+	public enum SystemLanguage
+	{
+		Arabic, Chinese, Dutch, English, French, German, Greek, Hebrew, Indonesian, Italian, Japanese,
+		Korean, Polish, Portuguese, Romanian, Russian, Spanish, Swedish, Turkish, Vietnamese, Unknown
+	}
 
-    public static class Application
-    {
-        static string dataPath;
-        public static List<string> openedURLs = new List<string>();
+	public static class Application
+	{
+		static string dataPath;
+		public static List<string> openedURLs = new List<string>();
 
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static string version { get; set; } = "1.0";
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static string version { get; set; } = "1.0";
 
-        // The host may set it; PlayerPrefs then reloads from the new folder.
-        public static string persistentDataPath
-        {
-            get { return dataPath ?? Path.Combine(AppContext.BaseDirectory, "PersistentData"); }
-            set { dataPath = value; }
-        }
+		// The host may set it; PlayerPrefs then reloads from the new folder.
+		public static string persistentDataPath { get => dataPath ?? Path.Combine(AppContext.BaseDirectory, "PersistentData"); set => dataPath = value; }
 
-        public static int loadedLevel
-        {
-            get { return SceneManager.GetActiveScene().buildIndex; }
-        }
+		public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
+		public static string loadedLevelName => SceneManager.GetActiveScene().name;
 
-        public static string loadedLevelName
-        {
-            get { return SceneManager.GetActiveScene().name; }
-        }
+		public static void OpenURL(string url)
+		{
+			openedURLs.Add(url);
+			Console.WriteLine("[OpenURL] " + url);
+		}
+	}
 
-        public static void OpenURL(string url)
-        {
-            openedURLs.Add(url);
-            Console.WriteLine("[OpenURL] " + url);
-        }
-    }
+	// Kept in PlayerPrefs.txt under Application.persistentDataPath: one "type<TAB>key<TAB>value" line each, escaped.
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> data;
+		static string loadedFrom;
 
-    // Kept in PlayerPrefs.txt under Application.persistentDataPath: one "type<TAB>key<TAB>value" line each, escaped.
-    public static class PlayerPrefs
-    {
-        static Dictionary<string, object> data;
-        static string loadedFrom;
+		static Dictionary<string, object> Data
+		{
+			get
+			{
+				string dir = Application.persistentDataPath;
+				if (data == null || loadedFrom != dir)
+				{
+					data = new Dictionary<string, object>();
+					loadedFrom = dir;
+					string file = Path.Combine(dir, "PlayerPrefs.txt");
+					foreach (string line in File.Exists(file) ? File.ReadAllLines(file) : new string[0])
+					{
+						string[] p = line.Split('\t');
+						if (p.Length == 3)
+						{
+							string value = Unescape(p[2]);
+							data[Unescape(p[1])] = p[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture)
+								: p[0] == "f" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+						}
+					}
+				}
+				return data;
+			}
+		}
 
-        static Dictionary<string, object> Data
-        {
-            get
-            {
-                string dir = Application.persistentDataPath;
-                if (data == null || loadedFrom != dir)
-                {
-                    data = new Dictionary<string, object>();
-                    loadedFrom = dir;
-                    string file = Path.Combine(dir, "PlayerPrefs.txt");
-                    foreach (string line in File.Exists(file) ? File.ReadAllLines(file) : new string[0])
-                    {
-                        string[] p = line.Split('\t');
-                        if (p.Length == 3)
-                        {
-                            string value = Unescape(p[2]);
-                            data[Unescape(p[1])] = p[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture)
-                                : p[0] == "f" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
-                        }
-                    }
-                }
-                return data;
-            }
-        }
+		public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+		public static void SetInt(string key, int value) => Set(key, value);
+		public static void SetFloat(string key, float value) => Set(key, value);
+		public static void SetString(string key, string value) => Set(key, value ?? "");
+		public static bool HasKey(string key) => Data.ContainsKey(key);
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        }
+		public static void DeleteKey(string key)
+		{
+			Data.Remove(key);
+			Save();
+		}
 
-        public static float GetFloat(string key, float defaultValue = 0)
-        {
-            return Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
+		public static void DeleteAll()
+		{
+			Data.Clear();
+			Save();
+		}
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        }
+		static void Set(string key, object value)
+		{
+			Data[key] = value;
+			Save();
+		}
 
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value ?? ""); }
+		public static void Save()
+		{
+			var text = new StringBuilder();
+			foreach (KeyValuePair<string, object> pair in Data)
+			{
+				string type = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
+				string value = pair.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
+				text.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
+			}
+			Directory.CreateDirectory(loadedFrom);
+			File.WriteAllText(Path.Combine(loadedFrom, "PlayerPrefs.txt"), text.ToString());
+		}
 
-        public static bool HasKey(string key)
-        {
-            return Data.ContainsKey(key);
-        }
+		static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
 
-        public static void DeleteKey(string key)
-        {
-            Data.Remove(key);
-            Save();
-        }
+		static string Unescape(string s)
+		{
+			var sb = new StringBuilder();
+			for (int i = 0; i < s.Length; i++)
+			{
+				char c = s[i];
+				if (c == '\\' && i + 1 < s.Length)
+				{
+					char e = s[++i];
+					c = e == 'n' ? '\n' : e == 'r' ? '\r' : e == 't' ? '\t' : e;
+				}
+				sb.Append(c);
+			}
+			return sb.ToString();
+		}
+	}
 
-        public static void DeleteAll()
-        {
-            Data.Clear();
-            Save();
-        }
+	public class TextAsset : Object
+	{
+		public string text { get; internal set; }
+	}
 
-        static void Set(string key, object value)
-        {
-            Data[key] = value;
-            Save();
-        }
+	// Reads the shipped Resources folder beside the program: <path>.txt as a TextAsset.
+	public static class Resources
+	{
+		public static Object Load(string path)
+		{
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+			return File.Exists(file) ? new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) } : null;
+		}
 
-        public static void Save()
-        {
-            var text = new StringBuilder();
-            foreach (KeyValuePair<string, object> pair in Data)
-            {
-                string type = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-                string value = pair.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
-                text.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
-            }
-            Directory.CreateDirectory(loadedFrom);
-            File.WriteAllText(Path.Combine(loadedFrom, "PlayerPrefs.txt"), text.ToString());
-        }
+		public static T Load<T>(string path) where T : Object => Load(path) as T;
+	}
 
-        static string Escape(string s)
-        {
-            return s.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
-        }
+	public static class Debug
+	{
+		// Exceptions thrown by scripts the engine called (messages, coroutines, Invoke); logged, not thrown.
+		public static List<Exception> exceptions = new List<Exception>();
 
-        static string Unescape(string s)
-        {
-            var sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c == '\\' && i + 1 < s.Length)
-                {
-                    char e = s[++i];
-                    c = e == 'n' ? '\n' : e == 'r' ? '\r' : e == 't' ? '\t' : e;
-                }
-                sb.Append(c);
-            }
-            return sb.ToString();
-        }
-    }
+		public static void Log(object message) => Console.WriteLine(message);
 
-    public class TextAsset : Object
-    {
-        public string text { get; internal set; }
-    }
+		public static void LogException(Exception exception)
+		{
+			exceptions.Add(exception);
+			Console.WriteLine("[Exception] " + exception);
+		}
+	}
 
-    // Reads the shipped Resources folder beside the program: <path>.txt as a TextAsset.
-    public static class Resources
-    {
-        public static Object Load(string path)
-        {
-            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
-            return File.Exists(file) ? new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) } : null;
-        }
+	public static class Screen
+	{
+		public static int width { get; set; } = 1080;
+		public static int height { get; set; } = 1920;
+	}
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path) as T;
-        }
-    }
+	// The platform's game service: the local user signs in at once; the UIs are printed.
+	public static class Social
+	{
+		public static ILocalUser localUser = new LocalUser();
+		public static List<string> calls = new List<string>();
 
-    public static class Debug
-    {
-        // Exceptions thrown by scripts the engine called (messages, coroutines, Invoke); logged, not thrown.
-        public static List<Exception> exceptions = new List<Exception>();
+		static bool signedIn;
 
-        public static void Log(object message)
-        {
-            Console.WriteLine(message);
-        }
+		class LocalUser : ILocalUser
+		{
+			public bool authenticated => signedIn;
 
-        public static void LogException(Exception exception)
-        {
-            exceptions.Add(exception);
-            Console.WriteLine("[Exception] " + exception);
-        }
-    }
+			public void Authenticate(Action<bool> callback)
+			{
+				signedIn = true;
+				calls.Add("authenticate");
+				callback(true);
+			}
+		}
 
-    public static class Screen
-    {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
-    }
+		public static void ReportScore(long score, string board, Action<bool> callback)
+		{
+			calls.Add("score " + score + " " + board);
+			callback?.Invoke(true);
+		}
 
-    // The platform's game service: the local user signs in at once; the UIs are printed.
-    public static class Social
-    {
-        public static ILocalUser localUser = new LocalUser();
-        public static List<string> calls = new List<string>();
+		public static void ShowLeaderboardUI() => Show("leaderboard UI");
+		public static void ShowAchievementsUI() => Show("achievements UI");
 
-        class LocalUser : ILocalUser
-        {
-            public bool authenticated { get; private set; }
+		static void Show(string ui)
+		{
+			calls.Add(ui);
+			Console.WriteLine("[Social] " + ui);
+		}
+	}
 
-            public void Authenticate(Action<bool> callback)
-            {
-                authenticated = true;
-                calls.Add("authenticate");
-                callback(true);
-            }
-        }
+	public class AndroidJavaClass : IDisposable
+	{
+		// Each static call as "class.method" and its arguments.
+		public static List<(string method, object[] args)> calls = new List<(string method, object[] args)>();
+		string className;
 
-        public static void ReportScore(long score, string board, Action<bool> callback)
-        {
-            calls.Add("score " + score + " " + board);
-            callback?.Invoke(true);
-        }
+		public AndroidJavaClass(string className)
+		{
+			this.className = className;
+		}
 
-        public static void ShowLeaderboardUI()
-        {
-            Show("leaderboard UI");
-        }
+		public void CallStatic(string methodName, params object[] args)
+		{
+			calls.Add((className + "." + methodName, args));
+			IEnumerable<object> shown = args.Select(a => a is string s && s.Length > 100 ? "<" + s.Length + " chars>" : a);
+			Console.WriteLine("[Android] " + className + "." + methodName + "(" + string.Join(", ", shown) + ")");
+		}
 
-        public static void ShowAchievementsUI()
-        {
-            Show("achievements UI");
-        }
-
-        static void Show(string ui)
-        {
-            calls.Add(ui);
-            Console.WriteLine("[Social] " + ui);
-        }
-    }
-
-    public class AndroidJavaClass : IDisposable
-    {
-        // Each static call as "class.method" and its arguments.
-        public static List<(string method, object[] args)> calls = new List<(string method, object[] args)>();
-        string className;
-
-        public AndroidJavaClass(string className)
-        {
-            this.className = className;
-        }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-            calls.Add((className + "." + methodName, args));
-            IEnumerable<object> shown = args.Select(a => a is string s && s.Length > 100 ? "<" + s.Length + " chars>" : a);
-            Console.WriteLine("[Android] " + className + "." + methodName + "(" + string.Join(", ", shown) + ")");
-        }
-
-        public void Dispose()
-        {
-        }
-    }
+		public void Dispose()
+		{
+		}
+	}
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface ILocalUser
-    {
-        bool authenticated { get; }
-        void Authenticate(System.Action<bool> callback);
-    }
+	public interface ILocalUser
+	{
+		bool authenticated { get; }
+		void Authenticate(System.Action<bool> callback);
+	}
 }
 
 namespace UnityEngine.Analytics
 {
-    public static class Analytics
-    {
-        public static List<string> events = new List<string>();
+	public static class Analytics
+	{
+		public static List<string> events = new List<string>();
 
-        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
-        {
-            events.Add(customEventName);
-            System.Console.WriteLine("[Analytics] " + customEventName);
-        }
-    }
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		{
+			events.Add(customEventName);
+			System.Console.WriteLine("[Analytics] " + customEventName);
+		}
+	}
 }

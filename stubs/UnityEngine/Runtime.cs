@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the runtime loop the host drives (Host), lifecycle messages, coroutines, Invoke, Time and Input.
+// Stand-in for the Unity engine (UnityEngine): the frame loop the host drives (Host), lifecycle messages, coroutines, Invoke, Instantiate, Time and Input.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,621 +7,515 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    // The host's part: one call runs one frame.
-    public static class Host
-    {
-        public static void Frame(float seconds)
-        {
-            Engine.Frame(seconds);
-        }
+	// The host's part: one call runs one frame.
+	public static class Host
+	{
+		public static void Frame(float seconds) => Engine.Frame(seconds);
 
-        public static void Run(float seconds, float step = 0.02f)
-        {
-            for (double t = 0; t < seconds - 1e-6; t += step)
-            {
-                Engine.Frame(step);
-            }
-        }
-    }
+		public static void Run(float seconds, float step = 0.02f)
+		{
+			for (double t = 0; t < seconds - 1e-6; t += step)
+			{
+				Engine.Frame(step);
+			}
+		}
+	}
 
-    public static class Time
-    {
-        internal static double now;
+	public static class Time
+	{
+		internal static double now;
 
-        public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
+		public static float time => (float)now;
+		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float timeScale { get; set; } = 1f;
+		public static int frameCount { get; internal set; }
+	}
 
-        public static float time
-        {
-            get { return (float)now; }
-        }
-    }
+	public static class Input
+	{
+		static bool[] next = new bool[3], held = new bool[3], down = new bool[3], up = new bool[3];
 
-    public static class Input
-    {
-        static bool[] next = new bool[3], held = new bool[3], down = new bool[3], up = new bool[3];
+		// The host's call: the press state for the next frame.
+		public static void SetMouseButton(int button, bool isHeld) => next[button] = isHeld;
+		public static bool GetMouseButton(int button) => held[button];
+		public static bool GetMouseButtonDown(int button) => down[button];
+		public static bool GetMouseButtonUp(int button) => up[button];
 
-        // The host's call: the press state for the next frame.
-        public static void SetMouseButton(int button, bool isHeld)
-        {
-            next[button] = isHeld;
-        }
+		internal static void BeginFrame()
+		{
+			for (int i = 0; i < held.Length; i++)
+			{
+				down[i] = next[i] && !held[i];
+				up[i] = !next[i] && held[i];
+				held[i] = next[i];
+			}
+		}
 
-        public static bool GetMouseButton(int button)
-        {
-            return held[button];
-        }
+		internal static void EndFrame()
+		{
+			Array.Clear(down);
+			Array.Clear(up);
+		}
+	}
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return down[button];
-        }
+	public class YieldInstruction
+	{
+	}
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return up[button];
-        }
+	// One instance may be yielded by many coroutines: the deadline is kept by each coroutine.
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
 
-        internal static void BeginFrame()
-        {
-            for (int i = 0; i < held.Length; i++)
-            {
-                down[i] = next[i] && !held[i];
-                up[i] = !next[i] && held[i];
-                held[i] = next[i];
-            }
-        }
+		public WaitForSeconds(float seconds)
+		{
+			this.seconds = seconds;
+		}
+	}
 
-        internal static void EndFrame()
-        {
-            Array.Clear(down);
-            Array.Clear(up);
-        }
-    }
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal bool done;
+		internal double wakeAt;
+		internal Coroutine waitFor;
+		internal int yieldFrame;
+	}
 
-    public class YieldInstruction
-    {
-    }
+	internal static class Engine
+	{
+		internal class Invocation
+		{
+			public MonoBehaviour owner;
+			public string method;
+			public double due;
+			public float repeat;
+		}
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float seconds;
+		internal static List<GameObject> objects = new List<GameObject>();
+		internal static List<Coroutine> routines = new List<Coroutine>();
+		internal static List<Invocation> invokes = new List<Invocation>();
+		internal static int building;
+		internal static bool inFrame;
+		static Dictionary<(Type, string), (MethodInfo, bool)> methods = new Dictionary<(Type, string), (MethodInfo, bool)>();
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
-    }
+		// Calls a message method by name, whatever its access; an exception is logged, as the engine does.
+		internal static bool Send(Component c, string name, object arg = null)
+		{
+			if (!methods.TryGetValue((c.GetType(), name), out (MethodInfo method, bool takesArg) m))
+			{
+				for (Type t = c.GetType(); t != null && m.method == null; t = t.BaseType)
+				{
+					m.method = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+						x => x.Name == name && x.GetParameters().Length <= 1);
+				}
+				m.takesArg = m.method?.GetParameters().Length == 1;
+				methods[(c.GetType(), name)] = m;
+			}
+			if (m.method == null || c.destroyed)
+			{
+				return m.method != null;
+			}
+			try
+			{
+				if (m.method.Invoke(c, m.takesArg ? new[] { arg } : null) is IEnumerator routine)
+				{
+					((MonoBehaviour)c).StartCoroutine(routine);
+				}
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException);
+			}
+			return true;
+		}
 
-    public sealed class Coroutine : YieldInstruction
-    {
-        internal MonoBehaviour owner;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal bool done;
-        internal double wakeAt;
-        internal Coroutine waitFor;
-        internal int yieldFrame;
-    }
+		// Brings one behaviour's Awake/OnEnable/OnDisable up to date with its object's state.
+		internal static void Sync(MonoBehaviour c)
+		{
+			GameObject go = c.gameObject;
+			if (c.destroyed)
+			{
+				return;
+			}
+			if (!go.activeInHierarchy)
+			{
+				StopCoroutines(c);
+				SetLive(c, false);
+				return;
+			}
+			if (!c.awoken)
+			{
+				if (building > 0)
+				{
+					return;
+				}
+				c.awoken = true;
+				Send(c, "Awake");
+				if (c.destroyed || !go.activeInHierarchy)
+				{
+					return;
+				}
+			}
+			SetLive(c, c.enabled);
+		}
 
-    internal static class Engine
-    {
-        internal class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public double due;
-            public float repeat;
-        }
+		static void SetLive(MonoBehaviour c, bool live)
+		{
+			if (c.live != live)
+			{
+				c.live = live;
+				Send(c, live ? "OnEnable" : "OnDisable");
+			}
+		}
 
-        internal static List<GameObject> objects = new List<GameObject>();
-        internal static List<Coroutine> routines = new List<Coroutine>();
-        internal static List<Invocation> invokes = new List<Invocation>();
-        internal static int building;
-        internal static bool inFrame;
-        static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		internal static void SyncObject(GameObject go)
+		{
+			foreach (Component c in go.components.ToArray())
+			{
+				if (c is MonoBehaviour m && ReferenceEquals(m.go, go))
+				{
+					Sync(m);
+				}
+			}
+		}
 
-        // Calls a message method by name, whatever its access; an exception is logged, as the engine does.
-        internal static bool Send(Component c, string name, object arg = null)
-        {
-            MethodInfo m = FindMethod(c.GetType(), name);
-            if (m == null)
-            {
-                return false;
-            }
-            try
-            {
-                object result = m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (result is IEnumerator routine && c is MonoBehaviour mb)
-                {
-                    mb.StartCoroutine(routine);
-                }
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-            }
-            return true;
-        }
+		internal static void SyncTree(GameObject go)
+		{
+			SyncObject(go);
+			foreach (Transform child in go.transform.children.ToArray())
+			{
+				SyncTree(child.gameObject);
+			}
+		}
 
-        static MethodInfo FindMethod(Type type, string name)
-        {
-            if (!methods.TryGetValue((type, name), out MethodInfo found))
-            {
-                for (Type t = type; t != null && found == null; t = t.BaseType)
-                {
-                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (m.Name == name && m.GetParameters().Length <= 1)
-                        {
-                            found = m;
-                            break;
-                        }
-                    }
-                }
-                methods[(type, name)] = found;
-            }
-            return found;
-        }
+		// After a scene build: every active object in creation order, a parent before its children.
+		internal static void WakeAll()
+		{
+			foreach (GameObject go in objects.ToArray())
+			{
+				var chain = new List<GameObject>();
+				for (Transform t = go.transform; t != null; t = t.parent)
+				{
+					chain.Insert(0, t.gameObject);
+				}
+				chain.ForEach(g => { if (g.activeInHierarchy) SyncObject(g); });
+			}
+		}
 
-        // Brings one behaviour's Awake/OnEnable/OnDisable up to date with its object's state.
-        internal static void Sync(MonoBehaviour c)
-        {
-            if (c.destroyed)
-            {
-                return;
-            }
-            GameObject go = c.gameObject;
-            if (!go.activeInHierarchy)
-            {
-                StopCoroutines(c);
-                if (c.live)
-                {
-                    c.live = false;
-                    Send(c, "OnDisable");
-                }
-                return;
-            }
-            if (!c.awoken)
-            {
-                if (building > 0)
-                {
-                    return;
-                }
-                c.awoken = true;
-                Send(c, "Awake");
-                if (c.destroyed || !go.activeInHierarchy)
-                {
-                    return;
-                }
-            }
-            if (c.enabled && !c.live)
-            {
-                c.live = true;
-                Send(c, "OnEnable");
-            }
-            else if (!c.enabled && c.live)
-            {
-                c.live = false;
-                Send(c, "OnDisable");
-            }
-        }
+		internal static void Destroy(Object obj)
+		{
+			if (obj.destroyed)
+			{
+				return;
+			}
+			if (obj is GameObject go)
+			{
+				var all = new List<GameObject>();
+				CollectTree(go, all);
+				go.transform.Attach(null);
+				all.ForEach(g => g.destroyed = true);
+				all.ForEach(g => new List<Component>(g.components).ForEach(DestroyComponent));
+			}
+			else if (obj is Component c)
+			{
+				if (!(c is Transform))
+				{
+					DestroyComponent(c);
+					c.go.components.Remove(c);
+				}
+			}
+			else
+			{
+				obj.destroyed = true;
+			}
+		}
 
-        internal static void SyncObject(GameObject go)
-        {
-            foreach (Component c in go.components.ToArray())
-            {
-                if (c is MonoBehaviour m && ReferenceEquals(m.go, go))
-                {
-                    Sync(m);
-                }
-            }
-        }
+		static void CollectTree(GameObject go, List<GameObject> all)
+		{
+			all.Add(go);
+			go.transform.children.ForEach(child => CollectTree(child.gameObject, all));
+		}
 
-        internal static void SyncTree(GameObject go)
-        {
-            SyncObject(go);
-            foreach (Transform child in go.transform.children.ToArray())
-            {
-                SyncTree(child.gameObject);
-            }
-        }
+		static void DestroyComponent(Component c)
+		{
+			if (c is MonoBehaviour m)
+			{
+				StopCoroutines(m);
+				SetLive(m, false);
+				if (m.awoken)
+				{
+					Send(m, "OnDestroy");
+				}
+			}
+			c.destroyed = true;
+		}
 
-        // After a scene build: every active object in creation order, a parent before its children.
-        internal static void WakeAll()
-        {
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (go.activeInHierarchy)
-                {
-                    var chain = new List<GameObject>();
-                    for (Transform t = go.transform; t != null; t = t.parent)
-                    {
-                        chain.Insert(0, t.gameObject);
-                    }
-                    chain.ForEach(SyncObject);
-                }
-            }
-        }
+		internal static Dictionary<Object, Object> NewMap() => new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 
-        internal static void Destroy(Object obj)
-        {
-            if (obj.destroyed)
-            {
-                return;
-            }
-            if (obj is GameObject go)
-            {
-                var all = new List<GameObject>();
-                CollectTree(go, all);
-                go.transform.Attach(null);
-                all.ForEach(g => g.destroyed = true);
-                foreach (GameObject g in all)
-                {
-                    foreach (Component c in g.components.ToArray())
-                    {
-                        DestroyComponent(c);
-                    }
-                }
-            }
-            else if (obj is Component comp)
-            {
-                if (!(comp is Transform))
-                {
-                    DestroyComponent(comp);
-                    comp.go.components.Remove(comp);
-                }
-            }
-            else
-            {
-                obj.destroyed = true;
-            }
-        }
+		// Copies a GameObject with its children and components; references into the copied hierarchy are remapped.
+		internal static GameObject Clone(GameObject original, Transform parent, Dictionary<Object, Object> map)
+		{
+			GameObject root;
+			building++;
+			try
+			{
+				root = CloneTree(original, parent, map);
+				foreach (KeyValuePair<Object, Object> pair in map)
+				{
+					if (pair.Key is Component c && !(c is Transform))
+					{
+						CopyFields(c, pair.Value, map);
+					}
+				}
+			}
+			finally
+			{
+				building--;
+			}
+			root.name = original.name + "(Clone)";
+			SyncTree(root);
+			return root;
+		}
 
-        static void CollectTree(GameObject go, List<GameObject> all)
-        {
-            all.Add(go);
-            foreach (Transform child in go.transform.children)
-            {
-                CollectTree(child.gameObject, all);
-            }
-        }
+		static GameObject CloneTree(GameObject original, Transform parent, Dictionary<Object, Object> map)
+		{
+			Transform from = original.transform;
+			var copy = new GameObject(original.name, from is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
+			copy.layer = original.layer;
+			copy.tag = original.tag;
+			copy.SetActive(original.activeSelf);
+			Transform to = copy.transform;
+			to.localPosition = from.localPosition;
+			to.localRotation = from.localRotation;
+			to.localScale = from.localScale;
+			to.Attach(parent);
+			map[original] = copy;
+			map[from] = to;
+			foreach (Component c in original.components)
+			{
+				if (!(c is Transform) && !c.destroyed)
+				{
+					var nc = (Component)Activator.CreateInstance(c.GetType(), true);
+					copy.Attach(nc);
+					map[c] = nc;
+				}
+			}
+			from.children.ForEach(child => CloneTree(child.gameObject, to, map));
+			return copy;
+		}
 
-        static void DestroyComponent(Component c)
-        {
-            if (c is MonoBehaviour m)
-            {
-                StopCoroutines(m);
-                if (m.live)
-                {
-                    m.live = false;
-                    Send(m, "OnDisable");
-                }
-                if (m.awoken)
-                {
-                    Send(m, "OnDestroy");
-                }
-            }
-            c.destroyed = true;
-        }
+		// Every instance field of the component's classes and the engine's component classes, except the runtime's own.
+		static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+		{
+			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
+			{
+				if (t != typeof(MonoBehaviour))
+				{
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						f.SetValue(to, Remap(f.GetValue(from), map));
+					}
+				}
+			}
+		}
 
-        // Copies a GameObject with its children and components; references into the copied hierarchy are remapped.
-        internal static GameObject Clone(GameObject original, Transform parent, Dictionary<Object, Object> map)
-        {
-            GameObject root;
-            building++;
-            try
-            {
-                root = CloneTree(original, parent, map);
-                foreach (KeyValuePair<Object, Object> pair in map)
-                {
-                    if (pair.Key is Component c && !(c is Transform))
-                    {
-                        CopyFields(c, pair.Value, map);
-                    }
-                }
-            }
-            finally
-            {
-                building--;
-            }
-            root.name = original.name + "(Clone)";
-            SyncTree(root);
-            return root;
-        }
+		static object Remap(object value, Dictionary<Object, Object> map)
+		{
+			if (value is Object o)
+			{
+				return map.TryGetValue(o, out Object mapped) ? mapped : o;
+			}
+			if (value is Array array)
+			{
+				var copy = (Array)array.Clone();
+				for (int i = 0; i < copy.Length && !array.GetType().GetElementType().IsValueType; i++)
+				{
+					copy.SetValue(Remap(copy.GetValue(i), map), i);
+				}
+				return copy;
+			}
+			if (value is IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+			{
+				var copy = (IList)Activator.CreateInstance(value.GetType());
+				foreach (object item in list)
+				{
+					copy.Add(Remap(item, map));
+				}
+				return copy;
+			}
+			return value;
+		}
 
-        static GameObject CloneTree(GameObject original, Transform parent, Dictionary<Object, Object> map)
-        {
-            Transform from = original.transform;
-            var copy = new GameObject(original.name, from is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
-            copy.layer = original.layer;
-            copy.tag = original.tag;
-            if (!original.activeSelf)
-            {
-                copy.SetActive(false);
-            }
-            Transform to = copy.transform;
-            to.localPosition = from.localPosition;
-            to.localRotation = from.localRotation;
-            to.localScale = from.localScale;
-            to.Attach(parent);
-            map[original] = copy;
-            map[from] = to;
-            foreach (Component c in original.components)
-            {
-                if (!(c is Transform) && !c.destroyed)
-                {
-                    var nc = (Component)Activator.CreateInstance(c.GetType(), true);
-                    copy.Attach(nc);
-                    map[c] = nc;
-                }
-            }
-            foreach (Transform child in from.children)
-            {
-                CloneTree(child.gameObject, to, map);
-            }
-            return copy;
-        }
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			if (!owner.gameObject.activeInHierarchy)
+			{
+				Debug.Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
+			var co = new Coroutine { owner = owner };
+			co.stack.Push(routine);
+			routines.Add(co);
+			Step(co);
+			return co;
+		}
 
-        static void CopyFields(object from, object to, Dictionary<Object, Object> map)
-        {
-            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
-            {
-                if (t == typeof(MonoBehaviour))
-                {
-                    continue;
-                }
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    f.SetValue(to, Remap(f.GetValue(from), map));
-                }
-            }
-        }
+		internal static void StopCoroutines(MonoBehaviour owner)
+		{
+			routines.ForEach(co => co.done |= ReferenceEquals(co.owner, owner));
+		}
 
-        static object Remap(object value, Dictionary<Object, Object> map)
-        {
-            if (value is Object o)
-            {
-                return map.TryGetValue(o, out Object mapped) ? mapped : o;
-            }
-            if (value is Array array)
-            {
-                var copy = (Array)array.Clone();
-                if (!array.GetType().GetElementType().IsValueType)
-                {
-                    for (int i = 0; i < copy.Length; i++)
-                    {
-                        copy.SetValue(Remap(copy.GetValue(i), map), i);
-                    }
-                }
-                return copy;
-            }
-            if (value is IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in list)
-                {
-                    copy.Add(Remap(item, map));
-                }
-                return copy;
-            }
-            return value;
-        }
+		// Runs a coroutine up to its next yield and notes what it waits for; a finished one resumes those waiting for it.
+		static void Step(Coroutine co)
+		{
+			co.waitFor = null;
+			co.wakeAt = 0;
+			while (!co.done)
+			{
+				IEnumerator top = co.stack.Peek();
+				bool more = false;
+				try
+				{
+					more = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+					co.done = true;
+				}
+				if (co.done)
+				{
+					break;
+				}
+				if (!more)
+				{
+					co.stack.Pop();
+					co.done = co.stack.Count == 0;
+					continue;
+				}
+				if (top.Current is IEnumerator nested)
+				{
+					co.stack.Push(nested);
+					continue;
+				}
+				co.yieldFrame = Time.frameCount;
+				co.waitFor = top.Current as Coroutine;
+				if (top.Current is WaitForSeconds wait)
+				{
+					co.wakeAt = Time.now + wait.seconds;
+				}
+				return;
+			}
+			foreach (Coroutine waiting in routines.ToArray())
+			{
+				if (waiting.waitFor == co && !waiting.done && waiting.yieldFrame < Time.frameCount)
+				{
+					Step(waiting);
+				}
+			}
+		}
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            if (!owner.gameObject.activeInHierarchy)
-            {
-                Debug.Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
-                return null;
-            }
-            var co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
-            routines.Add(co);
-            Step(co);
-            return co;
-        }
+		static bool Ready(Coroutine co)
+		{
+			return co.yieldFrame < Time.frameCount && (co.waitFor != null ? co.waitFor.done : Time.now >= co.wakeAt - 1e-5);
+		}
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in routines)
-            {
-                if (ReferenceEquals(co.owner, owner))
-                {
-                    co.done = true;
-                }
-            }
-        }
+		static List<MonoBehaviour> Behaviours()
+		{
+			var list = new List<MonoBehaviour>();
+			foreach (GameObject go in objects)
+			{
+				foreach (Component c in go.destroyed ? new List<Component>() : go.components)
+				{
+					if (c is MonoBehaviour m)
+					{
+						list.Add(m);
+					}
+				}
+			}
+			return list;
+		}
 
-        // Runs a coroutine up to its next yield and notes what it waits for.
-        static void Step(Coroutine co)
-        {
-            co.waitFor = null;
-            co.wakeAt = 0;
-            while (!co.done)
-            {
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    co.done = true;
-                    return;
-                }
-                if (co.done)
-                {
-                    return;
-                }
-                if (!more)
-                {
-                    co.stack.Pop();
-                    co.done = co.stack.Count == 0;
-                    continue;
-                }
-                object current = top.Current;
-                if (current is IEnumerator nested)
-                {
-                    co.stack.Push(nested);
-                    continue;
-                }
-                co.yieldFrame = Time.frameCount;
-                if (current is WaitForSeconds wait)
-                {
-                    co.wakeAt = Time.now + wait.seconds;
-                }
-                co.waitFor = current as Coroutine;
-                return;
-            }
-        }
+		static void Phase(string message)
+		{
+			Behaviours().ForEach(m => { if (m.live && m.started) Send(m, message); });
+		}
 
-        static bool Ready(Coroutine co)
-        {
-            if (co.yieldFrame >= Time.frameCount)
-            {
-                return false;
-            }
-            return co.waitFor != null ? co.waitFor.done : Time.now >= co.wakeAt - 1e-5;
-        }
+		internal static void SendToAll(string message, object arg)
+		{
+			Behaviours().ForEach(m => { if (m.awoken && m.gameObject.activeInHierarchy) Send(m, message, arg); });
+		}
 
-        static List<MonoBehaviour> Behaviours()
-        {
-            var list = new List<MonoBehaviour>();
-            foreach (GameObject go in objects)
-            {
-                if (!go.destroyed)
-                {
-                    foreach (Component c in go.components)
-                    {
-                        if (c is MonoBehaviour m)
-                        {
-                            list.Add(m);
-                        }
-                    }
-                }
-            }
-            return list;
-        }
+		internal static void Frame(float seconds)
+		{
+			if (inFrame)
+			{
+				throw new InvalidOperationException("Host.Frame was called inside a frame.");
+			}
+			Time.unscaledDeltaTime = seconds;
+			Time.deltaTime = seconds * Time.timeScale;
+			Time.now += Time.deltaTime;
+			Time.frameCount++;
+			Input.BeginFrame();
+			inFrame = true;
+			try
+			{
+				Behaviours().ForEach(m =>
+				{
+					if (m.live && !m.started)
+					{
+						m.started = true;
+						Send(m, "Start");
+					}
+				});
+				Phase("FixedUpdate");
+				new List<GameObject>(objects).ForEach(go => { if (go.activeInHierarchy) go.GetComponent<Rigidbody2D>()?.Step(Time.deltaTime); });
+				Phase("Update");
+				RunInvokes();
+				foreach (Coroutine co in routines.ToArray())
+				{
+					co.done |= co.owner.destroyed || !co.owner.gameObject.activeInHierarchy;
+					if (!co.done && Ready(co))
+					{
+						Step(co);
+					}
+				}
+				routines.RemoveAll(co => co.done);
+				Phase("LateUpdate");
+			}
+			finally
+			{
+				inFrame = false;
+			}
+			SceneManager.RunPending();
+			Input.EndFrame();
+			objects.RemoveAll(g => g.destroyed);
+		}
 
-        static void Phase(string message)
-        {
-            foreach (MonoBehaviour m in Behaviours())
-            {
-                if (m.live && m.started)
-                {
-                    Send(m, message);
-                }
-            }
-        }
-
-        internal static void SendToAll(string message, object arg)
-        {
-            foreach (MonoBehaviour m in Behaviours())
-            {
-                if (m.awoken && !m.destroyed && m.gameObject.activeInHierarchy)
-                {
-                    Send(m, message, arg);
-                }
-            }
-        }
-
-        internal static void Frame(float seconds)
-        {
-            if (inFrame)
-            {
-                throw new InvalidOperationException("Host.Frame was called inside a frame.");
-            }
-            Time.unscaledDeltaTime = seconds;
-            Time.deltaTime = seconds * Time.timeScale;
-            Time.now += Time.deltaTime;
-            Time.frameCount++;
-            Input.BeginFrame();
-            inFrame = true;
-            try
-            {
-                foreach (MonoBehaviour m in Behaviours())
-                {
-                    if (m.live && !m.started)
-                    {
-                        m.started = true;
-                        Send(m, "Start");
-                    }
-                }
-                Phase("FixedUpdate");
-                StepBodies(Time.deltaTime);
-                Phase("Update");
-                RunInvokes();
-                RunCoroutines();
-                Phase("LateUpdate");
-            }
-            finally
-            {
-                inFrame = false;
-            }
-            SceneManager.RunPending();
-            Input.EndFrame();
-            objects.RemoveAll(g => g.destroyed);
-        }
-
-        static void StepBodies(float dt)
-        {
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (go.activeInHierarchy)
-                {
-                    go.GetComponent<Rigidbody2D>()?.Step(dt);
-                }
-            }
-        }
-
-        static void RunInvokes()
-        {
-            foreach (Invocation inv in invokes.ToArray())
-            {
-                if (inv.owner.destroyed)
-                {
-                    invokes.Remove(inv);
-                }
-                else if (Time.now >= inv.due - 1e-5)
-                {
-                    if (inv.repeat > 0)
-                    {
-                        inv.due += inv.repeat;
-                    }
-                    else
-                    {
-                        invokes.Remove(inv);
-                    }
-                    if (!Send(inv.owner, inv.method))
-                    {
-                        Debug.Log("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
-                    }
-                }
-            }
-        }
-
-        static void RunCoroutines()
-        {
-            foreach (Coroutine co in routines.ToArray())
-            {
-                if (co.done)
-                {
-                    continue;
-                }
-                if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy)
-                {
-                    co.done = true;
-                }
-                else if (Ready(co))
-                {
-                    Step(co);
-                }
-            }
-            routines.RemoveAll(co => co.done);
-        }
-    }
+		static void RunInvokes()
+		{
+			foreach (Invocation inv in invokes.ToArray())
+			{
+				if (inv.owner.destroyed)
+				{
+					invokes.Remove(inv);
+				}
+				else if (Time.now >= inv.due - 1e-5)
+				{
+					inv.due += inv.repeat;
+					if (inv.repeat <= 0)
+					{
+						invokes.Remove(inv);
+					}
+					if (!Send(inv.owner, inv.method))
+					{
+						Debug.Log("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+					}
+				}
+			}
+		}
+	}
 }
