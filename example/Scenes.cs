@@ -146,6 +146,7 @@ public static class Scenes
 		platformManager.otherMaterial = otherMaterial;
 		platformManager.skullMaterial = skullMaterial;
 		platformManager.lastPosition = new Vector4(0, 0, 10, 0);
+		platformManager.minDistanceToSpawn = 15;
 		platformManager.platformSetPrefabs = new GameObject[11];
 		for (int i = 0; i < 11; i++)
 		{

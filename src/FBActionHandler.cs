@@ -60,10 +60,6 @@ public class FBActionHandler : MonoBehaviour
         {
             IncentiveService.Instance.Give20RubyForFirstTimeFBLogin();
         }
-        if (connect != null)
-        {
-            connect.SetActive(false);
-        }
 
         SendScore(ScoreManager.highScore);
         LoadScore();
