@@ -174,6 +174,8 @@ public static class Scenes
 
 		IncentiveService incentive = Make<IncentiveService>("IncentiveService");
 		incentive.Texts = new[] { Make<Text>("OfferText", incentive) };
+		incentive.characterOfferButton.SetActive(false);
+		incentive.characterUnlockCelebrationButton.SetActive(false);
 
 		ContextMenu menu = Make<ContextMenu>("ContextMenu");
 		menu.gamePlay.SetActive(false);
@@ -291,7 +293,9 @@ public static class Scenes
 	// A character or platform of the store: its name is the store id.
 	static GameObject StoreItem(GameObject item)
 	{
-		Fill(item.AddComponent<PlayerInfo>());
+		PlayerInfo info = item.AddComponent<PlayerInfo>();
+		Fill(info);
+		info.characterImage.sprite = new Sprite { name = item.name };
 		return item;
 	}
 
@@ -303,6 +307,7 @@ public static class Scenes
 		IncentiveWheel hook = Make<IncentiveWheel>("Hook", wheel.transform);
 		hook.rb = Make<Rigidbody2D>("Wheel", wheel.transform);
 		hook.UIResultPanel.gameObject.SetActive(false);
+		hook.insufficientMessage.transform.localPosition = new Vector3(-700, 0, 0);
 		hook.selectedColor = Color.white;
 		for (int i = 0; i < 8; i++)
 		{
