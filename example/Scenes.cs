@@ -170,7 +170,6 @@ public static class Scenes
 		Make<PushNotification>("PushNotification");
 		Make<FacebookLikeAndShare>("FacebookLikeAndShare");
 		Make<Stat>("Stat").UIGamePlayed = null;
-		Make<GameEventManager>("GameEventManager");
 
 		IncentiveService incentive = Make<IncentiveService>("IncentiveService");
 		incentive.Texts = new[] { Make<Text>("OfferText", incentive) };
@@ -227,6 +226,7 @@ public static class Scenes
 		fb.friendItemPrefab.SetActive(false);
 		Make<SocialService>("SocialService", services);
 		Make<Permission>("Permission", services);
+		Make<GameEventManager>("GameEventManager", services);
 		PushNotificationHandler push = Make<PushNotificationHandler>("PushNotificationHandler", services);
 		Set(push, "SCENE_TO_SHOW_PN", "GamePlay");
 		Set(push, "averageScoreThreshold", 100);

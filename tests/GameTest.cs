@@ -41,6 +41,11 @@ public abstract class GameTest
 					dictionary.Add(entry.Key, entry.Value);
 				}
 			}
+			else if (field.GetValue(null) is ISet<string> set)
+			{
+				set.Clear();
+				set.UnionWith((ISet<string>)value);
+			}
 		}
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
 		Scenes.Register();
@@ -74,7 +79,7 @@ public abstract class GameTest
 		{
 			return array.Clone();
 		}
-		return value is ICollection && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), value) : value;
+		return (value is ICollection || value is ISet<string>) && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), value) : value;
 	}
 
 	protected static Buttons Buttons
