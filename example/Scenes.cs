@@ -46,7 +46,7 @@ public static class Scenes
 	}
 
 	// A new object with the component, its unset engine fields given placeholders (see Fill).
-	public static T Make<T>(string name, Component parent = null) where T : Component
+	static T Make<T>(string name, Component parent = null) where T : Component
 	{
 		GameObject go = new GameObject(name, typeof(RectTransform));
 		if (parent != null)
@@ -200,7 +200,7 @@ public static class Scenes
 		}
 		Set(halloween, "platforms", platforms);
 
-		Page("Buttons", "best_score", "score", "tap", "tutorial", "game_over", "settings");
+		Make<ButtonAnimation>("PlayButton", Page("Buttons", "best_score", "score", "tap", "tutorial", "game_over", "settings"));
 	}
 
 	// Kept: the services, the popup and the Player; a later load's copy destroys itself.

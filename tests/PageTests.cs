@@ -253,8 +253,7 @@ public class PageTests : GameTest
 	[Fact]
 	public void PressedButtonShrinksThenSpringsBack()
 	{
-		ButtonAnimation button = Scenes.Make<ButtonAnimation>("PlayButton", Buttons);
-		Host.Frame(0.02f);
+		ButtonAnimation button = UnityEngine.Object.FindObjectOfType<ButtonAnimation>();
 		button.OnPointerDown(null);
 		Host.Run(0.1f);
 		Assert.Equal(0.95f, button.transform.localScale.x, 3);
