@@ -84,11 +84,9 @@ public class SocialService : MonoBehaviour
         return Localized(() => Messages.just_managed_a_score).Replace("100", score.ToString());
     }
 
-    // The current language's text, or the English default when it has none.
     public static string Localized(Expression<Func<string>> key)
     {
-        string text = Localize.Instance != null ? Localize.Instance.GetTextValue(Localize.GetMemberName(key)) : string.Empty;
-        return text != string.Empty ? text : key.Compile()();
+        return Localize.Instance.GetTextValue(Localize.GetMemberName(key));
     }
 
     static bool IsSuccess(IResult result)
