@@ -19,13 +19,8 @@ public class GameOverTests : GameTest
 
 	static void Die()
 	{
-		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
+		HitObstacle();
 		Host.Run(1.5f, 0.1f);
-	}
-
-	static bool PopUp(TYPE type)
-	{
-		return Notify.Instance.popUp.activeSelf && Notify.type == type;
 	}
 
 	static int Interstitials
@@ -68,7 +63,7 @@ public class GameOverTests : GameTest
 	{
 		Game(0, 400);
 
-		Assert.True(PopUp(TYPE.WOW_SHARE));
+		Assert.True(IsPopUp(TYPE.WOW_SHARE));
 		Assert.True(ContextMenu.Instance.menu.activeSelf);
 		Notify.Instance.Share();
 		Assert.False(Notify.Instance.popUp.activeSelf);
@@ -111,7 +106,7 @@ public class GameOverTests : GameTest
 		float speed = Player.Instance.forwardSpeed;
 		int score = ScoreManager.score;
 		Die();
-		Assert.True(PopUp(TYPE.REVIVAL));
+		Assert.True(IsPopUp(TYPE.REVIVAL));
 
 		Notify.Instance.Yes();
 		Host.Run(1f);
@@ -188,7 +183,7 @@ public class GameOverTests : GameTest
 		Game(0, 10);
 		Game(0, 10);
 		Game(0, 400);
-		Assert.True(PopUp(TYPE.WOW_SHARE));
+		Assert.True(IsPopUp(TYPE.WOW_SHARE));
 		Assert.False(MobileNativePopups.IsOpen);
 		Assert.Equal(31, RateApp.rateAppAtGamePlay);
 
@@ -223,7 +218,7 @@ public class GameOverTests : GameTest
 		Game(seconds, score);
 
 		Assert.Equal(seconds >= 70, PlayerPrefs.GetInt("keyFirstAd") == 1);
-		Assert.Equal(offer == "revival", PopUp(TYPE.REVIVAL));
+		Assert.Equal(offer == "revival", IsPopUp(TYPE.REVIVAL));
 		Assert.Equal(offer == "interstitial" ? 1 : 0, Interstitials);
 		Assert.Equal(offer == "periodic", ContextMenu.Instance.resumeVideoButton.activeSelf);
 	}

@@ -82,6 +82,26 @@ public abstract class GameTest
 		return (value is ICollection || value is ISet<string>) && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), value) : value;
 	}
 
+	protected static void HitObstacle()
+	{
+		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
+	}
+
+	// A run of a second that ends on an obstacle at the given score, and the menu after it.
+	protected static void EndRun(int score)
+	{
+		Buttons.Play();
+		Host.Run(1f);
+		ScoreManager.Instance.meter = score;
+		HitObstacle();
+		Host.Run(2f);
+	}
+
+	protected static bool IsPopUp(Notification.TYPE type)
+	{
+		return Notification.Notify.Instance.popUp.activeSelf && Notification.Notify.type == type;
+	}
+
 	protected static Buttons Buttons
 	{
 		get { return UnityEngine.Object.FindObjectOfType<Buttons>(); }

@@ -39,15 +39,6 @@ public class PageTests : GameTest
 		return page.buttons.First(b => b.name == language).transform.Find("BG").GetComponent<Image>().sprite;
 	}
 
-	static void EndRun(int score)
-	{
-		Buttons.Play();
-		Host.Run(1f);
-		ScoreManager.Instance.meter = score;
-		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
-		Host.Run(2f);
-	}
-
 	[Fact]
 	public void LanguageButtonSwitchesTitleHighlightAndEveryLabel()
 	{
@@ -199,7 +190,7 @@ public class PageTests : GameTest
 		Assert.Equal("halloweenTex", obstacle.mainTexture.name);
 		Assert.Equal("halloweenBg", CameraService.Instance.bg.sprite.name);
 
-		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
+		HitObstacle();
 		Host.Run(2f);
 		Assert.Same(GameObject.Find("platform3").GetComponent<PlayerInfo>().platformTexture, platform.mainTexture);
 		Assert.Equal("normalTex", obstacle.mainTexture.name);

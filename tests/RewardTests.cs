@@ -29,7 +29,7 @@ public class RewardTests : GameTest
 		Buttons.Play();
 		Host.Run(0.5f);
 		ScoreManager.Instance.meter += meter;
-		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
+		HitObstacle();
 		Host.Run(2f);
 	}
 
@@ -336,7 +336,7 @@ public class RewardTests : GameTest
 
 		if (inRun)
 		{
-			Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
+			HitObstacle();
 			Host.Run(2f);
 		}
 		else

@@ -201,7 +201,7 @@ public class RunTests : GameTest
 		Buttons.Play();
 		Host.Run(2f);
 		int score = ScoreManager.score;
-		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
+		HitObstacle();
 		Assert.True(Player.Instance.destroyParticleSystem.isPlaying);
 		Assert.True(CameraService.Instance.flashPanel.gameObject.activeSelf);
 		Assert.Equal(1, Count("destroy"));
@@ -222,9 +222,9 @@ public class RunTests : GameTest
 		Host.Run(1f);
 		int balance = Balance;
 		Collider coin = Scenes.FindCollider(Scenes.COIN_LAYER);
-		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
+		HitObstacle();
 		Player.Instance.gameObject.SendMessage("OnTriggerEnter", coin);
-		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
+		HitObstacle();
 		Assert.True(coin.gameObject.activeSelf);
 		Assert.Equal(0, Count("ruby"));
 		Assert.Equal(1, Count("destroy"));

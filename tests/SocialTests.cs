@@ -23,15 +23,6 @@ public class SocialTests : GameTest
 		return AndroidJavaClass.calls.Where(c => c.method == "ralvetro.com.nativeshare.NativeShare.shareImage").ElementAt(index).args;
 	}
 
-	static void EndRun(int score)
-	{
-		Buttons.Play();
-		Host.Run(1f);
-		ScoreManager.Instance.meter = score;
-		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
-		Host.Run(2f);
-	}
-
 	static string[] FriendNames()
 	{
 		Transform list = FBActionHandler.Instance.friendList;

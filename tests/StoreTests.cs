@@ -10,11 +10,6 @@ public class StoreTests : GameTest
 {
 	const string GOLD_PRODUCT = "com.ralvetro.tunnel.gold1000", REMOVE_AD_PRODUCT = "com.ralvetro.tunnel.removead";
 
-	static bool IsPopUp(TYPE type)
-	{
-		return Notify.Instance.popUp.activeSelf && Notify.type == type;
-	}
-
 	static void BuyGold()
 	{
 		SoomlaStore.MarkPaid(GOLD_PRODUCT);
