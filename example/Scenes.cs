@@ -29,12 +29,12 @@ public static class Scenes
 		SceneManager.AddScene((int)Navigation.LEVEL.STAT, "Stat", BuildStat);
 	}
 
-	// A collider of the given layer in the pooled sections, as the physics engine would report it.
+	// A collider of the given layer active in the sections, as the physics engine would report it.
 	public static Collider FindCollider(int layer)
 	{
 		foreach (GameObject set in PlatformManager.instance.activePlatformSets)
 		{
-			foreach (Collider collider in set.GetComponentsInChildren<Collider>(true))
+			foreach (Collider collider in set.GetComponentsInChildren<Collider>())
 			{
 				if (collider.gameObject.layer == layer)
 				{
@@ -171,11 +171,6 @@ public static class Scenes
 		Make<FacebookLikeAndShare>("FacebookLikeAndShare");
 		Make<Stat>("Stat").UIGamePlayed = null;
 
-		IncentiveService incentive = Make<IncentiveService>("IncentiveService");
-		incentive.Texts = new[] { Make<Text>("OfferText", incentive) };
-		incentive.characterOfferButton.SetActive(false);
-		incentive.characterUnlockCelebrationButton.SetActive(false);
-
 		ContextMenu menu = Make<ContextMenu>("ContextMenu");
 		menu.gamePlay.SetActive(false);
 		menu.resumeRubyButton.SetActive(false);
@@ -186,11 +181,21 @@ public static class Scenes
 		menu.disabledColor = Colors.Alpha(Color.white, 100);
 		menu.dayCameraBG = new Color(0.6f, 0.8f, 1f);
 		menu.nightCameraBG = new Color(0.05f, 0.05f, 0.2f);
+		menu.resumeRubyButton.transform.SetParent(menu.menu.transform, false);
+		menu.resumeVideoButton.transform.SetParent(menu.menu.transform, false);
+
+		IncentiveService incentive = Make<IncentiveService>("IncentiveService");
+		incentive.Texts = new[] { Make<Text>("OfferText", incentive) };
+		incentive.characterOfferButton.SetActive(false);
+		incentive.characterUnlockCelebrationButton.SetActive(false);
 
 		HalloweenManager halloween = Make<HalloweenManager>("HalloweenManager");
 		Set(halloween, "platformMaterial", platformMaterial);
 		Set(halloween, "obstacleMaterial", otherMaterial);
 		Set(halloween, "cameraBg", CameraService.Instance != null ? CameraService.Instance.bg : rig.bg);
+		Set(halloween, "halloweenBgColor", new Color(0.25f, 0.1f, 0.3f));
+		Set(halloween, "dayBgColor", menu.dayCameraBG);
+		Set(halloween, "nightBgColor", menu.nightCameraBG);
 		GameObject halloweenPlatform = (GameObject)halloween.GetType().GetField("halloweenPlatForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(halloween);
 		StoreItem(halloweenPlatform);
 		GameObject[] platforms = new GameObject[9];
@@ -216,6 +221,8 @@ public static class Scenes
 		for (int i = 0; i < 39; i++)
 		{
 			purchase.characters[i] = StoreItem(Make("char" + (i + 1), purchase));
+			purchase.characters[i].AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "char" + (i + 1) };
+			purchase.characters[i].AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "char" + (i + 1) };
 		}
 		purchase.UIBalance = null;
 		purchase.removeAdButton = null;
@@ -256,7 +263,7 @@ public static class Scenes
 		return rig;
 	}
 
-	// A section of the tunnel: a lane of coins, and an obstacle in the themed ones.
+	// A section of the tunnel: a lane of coins, a hole in the plain ones and an obstacle in the themed ones.
 	static GameObject PlatformSet(string name, int index)
 	{
 		PlatformObstacleSet set = Make<PlatformObstacleSet>(name);
@@ -270,6 +277,13 @@ public static class Scenes
 			lane.coins[i].transform.localPosition = new Vector3(0, -2, 2 + 3 * i);
 		}
 		set.coinLanes = new[] { lane };
+
+		if (index < 7)
+		{
+			BoxCollider hole = Make<BoxCollider>("Hole", set);
+			hole.gameObject.layer = FALL_LAYER;
+			hole.transform.localPosition = new Vector3(0, 3, 5);
+		}
 
 		if (index == 7)
 		{
@@ -306,6 +320,7 @@ public static class Scenes
 		GameObject wheel = page.incentiveWheelTransform.gameObject;
 		IncentiveWheel hook = Make<IncentiveWheel>("Hook", wheel.transform);
 		hook.rb = Make<Rigidbody2D>("Wheel", wheel.transform);
+		hook.rb.angularDrag = 1f;
 		hook.UIResultPanel.gameObject.SetActive(false);
 		hook.insufficientMessage.transform.localPosition = new Vector3(-700, 0, 0);
 		hook.selectedColor = Color.white;
@@ -325,6 +340,7 @@ public static class Scenes
 	{
 		Buttons buttons = Page("LanguagePage");
 		LanguagePage page = Make<LanguagePage>("Languages", buttons);
+		page.languageTitle = Label("language", buttons);
 		string[] names = Enum.GetNames(typeof(Localize.Languages));
 		page.buttons = new GameObject[names.Length];
 		for (int i = 0; i < names.Length; i++)

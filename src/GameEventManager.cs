@@ -57,7 +57,8 @@ public class GameEventManager : MonoBehaviour
             FBActionHandler.Instance.fbButton.SetActive(true);
             HalloweenManager.instance.ResetToPreviousTheme();
 
-            CheckToShowHouseAd();
+            // Decided once the store has started, so a remove-ads purchase counts.
+            Invoke("CheckToShowHouseAd", 0.2f);
         }
         else
         {

@@ -40,6 +40,37 @@ public class PurchaseManager : MonoBehaviour
 		removeAdButton = GameObject.Find("RemoveAdButton");
 		UpdateBalance();
 		AdExpert.CheckToRemoveAd();
+
+		if (level == (int)Navigation.LEVEL.GAMEPLAY)
+		{
+			PutSelectedCharacterOnPlayer();
+		}
+		if (PurchasePageToggleImage.instance != null)
+		{
+			PurchasePageToggleImage.instance.ChangeBallSprite(Picture(SelectedCharacterName()));
+			PurchasePageToggleImage.instance.ChangePlatformSprite(Picture(LastPlatFormName == string.Empty ? IStoreIDS.PLATFORM_1 : LastPlatFormName));
+		}
+	}
+
+	static string SelectedCharacterName()
+	{
+		return PlayerPrefs.GetString(KEY_LAST_PLAYER, IStoreIDS.CHARACTER_1);
+	}
+
+	static Sprite Picture(string id)
+	{
+		return GameObject.Find(id).GetComponent<PlayerInfo>().characterImage.sprite;
+	}
+
+	/// <summary>
+	/// The selected character's mesh and material go on the ball, with the ball's render queue.
+	/// </summary>
+	void PutSelectedCharacterOnPlayer()
+	{
+		GameObject character = System.Array.Find(characters, c => c.name == SelectedCharacterName());
+		Player.Instance.meshFilter.sharedMesh = character.GetComponent<MeshFilter>().sharedMesh;
+		Player.Instance.meshRenderer.sharedMaterial = character.GetComponent<MeshRenderer>().sharedMaterial;
+		Player.Instance.meshRenderer.sharedMaterial.renderQueue = Player.Instance.renderQueue;
 	}
 
 	public bool IsCharactersAvailable()
@@ -88,6 +119,7 @@ public class PurchaseManager : MonoBehaviour
 		else
 		{
 			PlayerPrefs.SetString(KEY_LAST_PLAYER, item.name);
+			PutSelectedCharacterOnPlayer();
 			PurchasePageToggleImage.instance.ChangeBallSprite(sprite);
 		}
 	}

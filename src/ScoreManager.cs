@@ -10,7 +10,7 @@ public class ScoreManager : MonoBehaviour
 	public static ScoreManager Instance;
 	public static int score;
 	public static int highScore;
-	static int lastScore;
+	const string KEY_LAST_SCORE = "key_last_score";
 
 	public float meter;
 	public Text UIScore;
@@ -48,12 +48,12 @@ public class ScoreManager : MonoBehaviour
 
 	public static void SaveLastScore()
 	{
-		lastScore = score;
+		PlayerPrefs.SetInt(KEY_LAST_SCORE, score);
 	}
 
 	public static int GetLastScore()
 	{
-		return lastScore;
+		return PlayerPrefs.GetInt(KEY_LAST_SCORE);
 	}
 
 	/// <summary>
@@ -61,6 +61,7 @@ public class ScoreManager : MonoBehaviour
 	/// </summary>
 	public void SetScoreToGameOverUI()
 	{
+		int lastScore = GetLastScore();
 		UILastScore.text = lastScore.ToString();
 		UIBestScore.text = Mathf.Max(lastScore, highScore).ToString();
 
@@ -72,6 +73,7 @@ public class ScoreManager : MonoBehaviour
 
 	public void SaveHighScore()
 	{
+		int lastScore = GetLastScore();
 		if (lastScore > highScore)
 		{
 			highScore = lastScore;

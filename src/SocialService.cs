@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq.Expressions;
 using Facebook.Unity;
 using UnityEngine;
@@ -23,6 +24,13 @@ public class SocialService : MonoBehaviour
     {
         int score = isLastScore ? ScoreManager.GetLastScore() : Mathf.Max(ScoreManager.highScore, ScoreManager.GetLastScore());
         string message = isScoreShare ? ScoreText(score) : Localized(() => Messages.download_this_amazing_game);
+        StartCoroutine(ShareScreen(message));
+    }
+
+    // The screen can be read only once the frame is drawn.
+    IEnumerator ShareScreen(string message)
+    {
+        yield return new WaitForEndOfFrame();
 
         Texture2D texture = new Texture2D(Screen.width, Screen.height);
         texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);

@@ -8,19 +8,23 @@ using Xunit;
 
 public class GameOverTests : GameTest
 {
-	// A run of the given play time (long frames) that ends, at the given score, on an obstacle.
+	// A run of the given play time that ends, at the given score, on an obstacle.
 	static void Game(float seconds, int score)
 	{
 		Buttons.Play();
-		Host.Run(seconds, 0.5f);
+		Steer(seconds);
+		HitObstacle();
 		ScoreManager.Instance.meter = score;
-		Die();
+		Host.Run(1.5f, 0.1f);
 	}
 
-	static void Die()
+	// The score at the hit.
+	static int Die()
 	{
 		HitObstacle();
+		int score = ScoreManager.score;
 		Host.Run(1.5f, 0.1f);
+		return score;
 	}
 
 	static int Interstitials
@@ -32,10 +36,11 @@ public class GameOverTests : GameTest
 	public void GameOverKeepsTheStatsAndShowsTheRecordOnTheMenu()
 	{
 		Buttons.Facebook();
+		float start = Time.time;
 		Buttons.Play();
 		Host.Run(6f);
-		int score = ScoreManager.score;
-		Die();
+		int score = Die();
+		float played = Time.time - start - 0.5f;
 
 		Assert.False(GlobalData.isInGamePlay);
 		Assert.True(ContextMenu.Instance.menu.activeSelf);
@@ -54,8 +59,12 @@ public class GameOverTests : GameTest
 		Assert.Equal("1", page.UIGamePlayed.text);
 		Assert.Equal(score.ToString(), page.UIBestScore.text);
 		Assert.Equal(score.ToString(), page.UITotalScore.text);
-		Assert.Matches("00:00:0[67]", page.UITimeSpent.text);
+		Assert.InRange(System.TimeSpan.Parse(page.UITimeSpent.text).TotalSeconds, played - 1.1, played + 0.1);
 		Assert.Empty(Debug.exceptions);
+
+		Relaunch();
+		Assert.True(ContextMenu.Instance.gameOverScore.activeSelf);
+		Assert.Equal(score.ToString(), ScoreManager.Instance.UILastScore.text);
 	}
 
 	[Fact]
@@ -101,11 +110,12 @@ public class GameOverTests : GameTest
 	public void RevivalYesResumesTheRunAndASecondDeathEndsIt()
 	{
 		PlayerPrefs.SetInt("keyFirstAd", 1);
+		// The share prompt of a 400 was shown before.
+		PlayerPrefs.SetInt("keyWowShare", 1);
 		Buttons.Play();
-		Host.Run(10f);
+		Steer(10f);
 		float speed = Player.Instance.forwardSpeed;
-		int score = ScoreManager.score;
-		Die();
+		int score = Die();
 		Assert.True(IsPopUp(TYPE.REVIVAL));
 
 		Notify.Instance.Yes();
@@ -162,16 +172,17 @@ public class GameOverTests : GameTest
 		Buttons.RemoveAd();
 		for (int i = 0; i < 20; i++)
 		{
-			Launch();
+			Relaunch();
+			Assert.Equal(0, FeaturedAdUi.ShowCount);
 		}
-		Assert.Equal(shown, FeaturedAdUi.ShowCount);
 	}
 
-	// A new start of the app: the house ad's once-a-run check is clear again.
+	// The house ad's once-a-run check cleared, then the menu loads.
 	static void Launch()
 	{
 		typeof(GameEventManager).GetField("isHouseAdChecked", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 		SceneManager.LoadScene(0);
+		Host.Run(0.3f);
 	}
 
 	[Fact]

@@ -10,15 +10,22 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts a fresh game, as a new install would: every static of the game and the engine
-// back to the value it had before any game code ran, an empty PlayerPrefs folder, then the first
-// scene and one second.
+// Each test starts a fresh game, as a new install would: an empty PlayerPrefs folder, then a start.
 public abstract class GameTest
 {
 	static readonly List<(FieldInfo field, object value)> initial = Snapshot();
 
 	protected GameTest()
 	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+		Relaunch();
+	}
+
+	// A new start of the app on the saved data: every static of the game and the engine back to
+	// the value it had before any game code ran, then the first scene and one second.
+	protected static void Relaunch()
+	{
+		string dataPath = Application.persistentDataPath;
 		foreach ((FieldInfo field, object value) in initial)
 		{
 			if (!field.IsInitOnly)
@@ -47,7 +54,7 @@ public abstract class GameTest
 				set.UnionWith((ISet<string>)value);
 			}
 		}
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+		Application.persistentDataPath = dataPath;
 		Scenes.Register();
 		SceneManager.LoadScene((int)Navigation.LEVEL.GAMEPLAY);
 		Host.Run(1f);
@@ -82,9 +89,18 @@ public abstract class GameTest
 		return (value is ICollection || value is ISet<string>) && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), value) : value;
 	}
 
+	// Play until an obstacle is in the scene and the button is up, then the ball meets it.
 	protected static void HitObstacle()
 	{
+		Assert.True(Program.PlayUntil(() => Scenes.FindCollider(Scenes.OBSTACLE_LAYER) != null && !Input.GetMouseButton(0)));
 		Player.Instance.gameObject.SendMessage("OnTriggerEnter", Scenes.FindCollider(Scenes.OBSTACLE_LAYER));
+	}
+
+	// Seconds of play, steered clear of the holes.
+	protected static void Steer(float seconds)
+	{
+		int end = Time.frameCount + (int)Math.Round(seconds / 0.02f);
+		Program.PlayUntil(() => Time.frameCount >= end);
 	}
 
 	// A run of a second that ends on an obstacle at the given score, and the menu after it.
@@ -92,8 +108,8 @@ public abstract class GameTest
 	{
 		Buttons.Play();
 		Host.Run(1f);
-		ScoreManager.Instance.meter = score;
 		HitObstacle();
+		ScoreManager.Instance.meter = score;
 		Host.Run(2f);
 	}
 

@@ -199,14 +199,16 @@ public class PageTests : GameTest
 	[Fact]
 	public void StatPageShowsPlayedBestTotalAverageAndTime()
 	{
+		float start = Time.time;
 		EndRun(100);
 		EndRun(50);
+		float played = Time.time - start - 2;
 		Buttons.Stat();
 		Host.Run(0.5f);
 
 		Stat stat = Stat.Instance;
 		Assert.Equal(new[] { "2", "100", "150", "75" }, new[] { stat.UIGamePlayed.text, stat.UIBestScore.text, stat.UITotalScore.text, stat.UIAverage.text });
-		Assert.InRange(TimeSpan.Parse(stat.UITimeSpent.text).TotalSeconds, 3, 5);
+		Assert.InRange(TimeSpan.Parse(stat.UITimeSpent.text).TotalSeconds, played - 1.1, played + 0.1);
 	}
 
 	[Fact]

@@ -28,8 +28,8 @@ public class RewardTests : GameTest
 	{
 		Buttons.Play();
 		Host.Run(0.5f);
-		ScoreManager.Instance.meter += meter;
 		HitObstacle();
+		ScoreManager.Instance.meter = meter;
 		Host.Run(2f);
 	}
 

@@ -15,14 +15,9 @@ public class RunTests : GameTest
 		return AudioSource.played.FindAll(s => s == sound).Count;
 	}
 
-	// Runs frames until the condition holds, at most a minute of play.
-	static bool RunUntil(System.Func<bool> condition)
+	static bool RunUntil(System.Func<bool> condition, float turn = 0)
 	{
-		for (int i = 0; i < 3000 && !condition(); i++)
-		{
-			Host.Frame(0.02f);
-		}
-		return condition();
+		return Program.PlayUntil(condition, turn);
 	}
 
 	static T Find<T>() where T : Component
@@ -70,7 +65,7 @@ public class RunTests : GameTest
 		int shown = 0, withCoins = 0;
 		for (int i = 0; i < 1500; i++)
 		{
-			Host.Frame(0.02f);
+			Steer(0.02f);
 			foreach (PlatformObstacleSet set in Sets)
 			{
 				names.Add(set.name);
@@ -135,9 +130,8 @@ public class RunTests : GameTest
 	{
 		CameraService camera = CameraService.Instance;
 		Buttons.Play();
-		Input.SetMouseButton(0, true);
-		Assert.True(RunUntil(() => camera.currentPosition == camera.moveDownPosition));
-		Input.SetMouseButton(0, false);
+		// Rolled a quarter turn, to the side where the obstacle bodies stand.
+		Assert.True(RunUntil(() => camera.currentPosition == camera.moveDownPosition, 270));
 		Host.Run(0.1f);
 		Assert.True(camera.mainCamTransform.localPosition.y < camera.initialPosition.y);
 		Assert.True(RunUntil(() => camera.currentPosition == camera.initialPosition));
@@ -147,9 +141,9 @@ public class RunTests : GameTest
 	public void CoinTriggerHidesTheCoinAndAddsOneWhenTheIconLands()
 	{
 		Buttons.Play();
-		Host.Run(1f);
+		Collider coin = null;
+		Assert.True(RunUntil(() => (coin = Scenes.FindCollider(Scenes.COIN_LAYER)) != null));
 		int balance = Balance;
-		Collider coin = Scenes.FindCollider(Scenes.COIN_LAYER);
 		Player.Instance.gameObject.SendMessage("OnTriggerEnter", coin);
 		Assert.False(coin.gameObject.activeSelf);
 		Assert.Equal(1, Count("ruby"));
@@ -200,8 +194,8 @@ public class RunTests : GameTest
 	{
 		Buttons.Play();
 		Host.Run(2f);
-		int score = ScoreManager.score;
 		HitObstacle();
+		int score = ScoreManager.score;
 		Assert.True(Player.Instance.destroyParticleSystem.isPlaying);
 		Assert.True(CameraService.Instance.flashPanel.gameObject.activeSelf);
 		Assert.Equal(1, Count("destroy"));
@@ -219,9 +213,9 @@ public class RunTests : GameTest
 	public void TriggersAfterTheHitAreIgnored()
 	{
 		Buttons.Play();
-		Host.Run(1f);
+		Collider coin = null;
+		Assert.True(RunUntil(() => (coin = Scenes.FindCollider(Scenes.COIN_LAYER)) != null));
 		int balance = Balance;
-		Collider coin = Scenes.FindCollider(Scenes.COIN_LAYER);
 		HitObstacle();
 		Player.Instance.gameObject.SendMessage("OnTriggerEnter", coin);
 		HitObstacle();
@@ -234,22 +228,18 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void FallBelowTheBallSoundsOnceFreezesTheScoreAndEndsTheRun()
+	public void FallThroughAHoleSoundsOnceFreezesTheScoreAndEndsTheRun()
 	{
 		Buttons.Play();
-		Host.Run(1f);
-		// A platform below the ball, as the tunnel's geometry would place it.
-		GameObject floor = new GameObject("Floor");
-		floor.AddComponent<BoxCollider>().size = new Vector3(1, 1, 20);
-		floor.layer = Scenes.FALL_LAYER;
-		floor.transform.position = Player.Instance.mesh.transform.position - Player.Instance.transform.up * 1.5f;
-		Host.Run(0.1f);
+		// Rolled a quarter turn the other way, where the plain sections have their holes.
+		Assert.True(RunUntil(() => Count("fall") > 0, 90));
 		int score = ScoreManager.score;
-		float y = Player.Instance.transform.position.y;
 		Host.Run(0.7f);
 		Assert.Equal(1, Count("fall"));
 		Assert.Equal(score, ScoreManager.score);
-		Assert.True(Player.Instance.transform.position.y < y);
+		// Off the tunnel's axis, out through the hole.
+		Vector3 position = Player.Instance.transform.position;
+		Assert.True(Vector3.Distance(position, new Vector3(0, 0, position.z)) > 1);
 		Assert.True(GlobalData.isInGamePlay);
 		Host.Run(0.3f);
 		Assert.False(GlobalData.isInGamePlay);

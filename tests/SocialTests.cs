@@ -18,8 +18,10 @@ public class SocialTests : GameTest
 		return Analytics.events.Count(e => e == analyticsEvent);
 	}
 
+	// The screen is read, and the share handed on, at the end of the next frame.
 	static object[] Shared(int index)
 	{
+		Host.Frame(0.02f);
 		return AndroidJavaClass.calls.Where(c => c.method == "ralvetro.com.nativeshare.NativeShare.shareImage").ElementAt(index).args;
 	}
 

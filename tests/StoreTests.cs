@@ -141,6 +141,27 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
+	public void CharacterChosenOnThePurchasePageRollsAsTheBall()
+	{
+		BuyGold();
+		Buttons.PurchasePage();
+		Assert.Equal("char39", PurchasePageToggleImage.instance.ballToggle.sprite.name);
+		Assert.Equal("platform1", PurchasePageToggleImage.instance.platformToggle.sprite.name);
+		PurchaseManager.Insatnce.SelectItem(PageItem("char2"));
+		PurchaseManager.Insatnce.SelectItem(PageItem("char2"));
+		Buttons.Back();
+		Host.Run(1f);
+		Assert.Equal("char2", Player.Instance.meshFilter.sharedMesh.name);
+		Assert.Equal("char2", Player.Instance.meshRenderer.sharedMaterial.name);
+		Assert.Equal(Player.Instance.renderQueue, Player.Instance.meshRenderer.sharedMaterial.renderQueue);
+
+		Relaunch();
+		Assert.Equal("char2", Player.Instance.meshRenderer.sharedMaterial.name);
+		Buttons.PurchasePage();
+		Assert.Equal("char2", PurchasePageToggleImage.instance.ballToggle.sprite.name);
+	}
+
+	[Fact]
 	public void OwnedItemIsNotBoughtAgainAndShortBalanceShowsTheProblem()
 	{
 		Buttons.PurchasePage();

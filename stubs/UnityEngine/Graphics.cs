@@ -130,8 +130,13 @@ namespace UnityEngine
 	{
 	}
 
+	public class Mesh : Object
+	{
+	}
+
 	public class MeshFilter : Component
 	{
+		public Mesh sharedMesh;
 	}
 
 	public class TrailRenderer : Renderer

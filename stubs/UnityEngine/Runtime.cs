@@ -74,6 +74,11 @@ namespace UnityEngine
 		}
 	}
 
+	// The coroutine resumes at the end of the frame, once it is drawn.
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
@@ -82,6 +87,7 @@ namespace UnityEngine
 		internal double wakeAt;
 		internal Coroutine waitFor;
 		internal int yieldFrame;
+		internal bool endOfFrame;
 	}
 
 	internal static class Engine
@@ -403,6 +409,7 @@ namespace UnityEngine
 				}
 				co.yieldFrame = Time.frameCount;
 				co.waitFor = top.Current as Coroutine;
+				co.endOfFrame = top.Current is WaitForEndOfFrame;
 				if (top.Current is WaitForSeconds wait)
 				{
 					co.wakeAt = Time.now + wait.seconds;
@@ -420,7 +427,7 @@ namespace UnityEngine
 
 		static bool Ready(Coroutine co)
 		{
-			return co.yieldFrame < Time.frameCount && (co.waitFor != null ? co.waitFor.done : Time.now >= co.wakeAt - 1e-5);
+			return !co.endOfFrame && co.yieldFrame < Time.frameCount && (co.waitFor != null ? co.waitFor.done : Time.now >= co.wakeAt - 1e-5);
 		}
 
 		static List<MonoBehaviour> Behaviours()
@@ -485,6 +492,14 @@ namespace UnityEngine
 				}
 				routines.RemoveAll(co => co.done);
 				Phase("LateUpdate");
+				foreach (Coroutine co in routines.ToArray())
+				{
+					if (co.endOfFrame && !co.done)
+					{
+						Step(co);
+					}
+				}
+				routines.RemoveAll(co => co.done);
 			}
 			finally
 			{
