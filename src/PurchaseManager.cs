@@ -30,6 +30,16 @@ public class PurchaseManager : MonoBehaviour
 		}
 	}
 
+	void OnEnable()
+	{
+		GameManager.OnGameStart += PutSelectedCharacterOnPlayer;
+	}
+
+	void OnDisable()
+	{
+		GameManager.OnGameStart -= PutSelectedCharacterOnPlayer;
+	}
+
 	/// <summary>
 	/// The purchase page's balance and remove-ad button are found by name in each loaded scene.
 	/// </summary>

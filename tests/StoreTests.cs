@@ -143,6 +143,13 @@ public class StoreTests : GameTest
 	[Fact]
 	public void CharacterChosenOnThePurchasePageRollsAsTheBall()
 	{
+		NewUpdate.instance.ClosePopUp();
+		Host.Run(1f);
+		Buttons.Play();
+		Assert.Equal("char39", Player.Instance.meshFilter.sharedMesh.name);
+		HitObstacle();
+		Host.Run(2f);
+
 		BuyGold();
 		Buttons.PurchasePage();
 		Assert.Equal("char39", PurchasePageToggleImage.instance.ballToggle.sprite.name);
