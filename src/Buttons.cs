@@ -236,12 +236,15 @@ public class Buttons : MonoBehaviour {
 
     public void WatchAd()
     {
-        // Ad flags and counters are reset before showing. The celebration starts right after the
-        // Show call, without waiting for the video to finish.
+        // Ad flags and counters are reset before showing. With a video ready, the celebration
+        // starts right after the Show call, without waiting for the video to finish.
         AdExpert.instance.ResetFlags();
         AdExpert.instance.ResetCounter();
-        AdManager.Show(AdType.RewardVideo,VideoType.INCENTIVE_BONUS);
-        IncentiveService.Instance.DoCelebration();
+        if (AdManager.IsAvailableRewardVideo())
+        {
+            AdManager.Show(AdType.RewardVideo,VideoType.INCENTIVE_BONUS);
+            IncentiveService.Instance.DoCelebration();
+        }
     }
 
     public void PeriodicVideoRevival()

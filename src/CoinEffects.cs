@@ -34,11 +34,10 @@ public class CoinEffects : MonoBehaviour
     {
         GameObject coinGameObject = ObjectPool.Get.Object(coinPrefab, transform, coinLists);
         
-        coinGameObject.transform.localPosition = initialCoinPosition;
-        coinGameObject.transform.localScale = PV.V_1_1_1;
-        
         if (coinGameObject != null)
         {
+            coinGameObject.transform.localPosition = initialCoinPosition;
+            coinGameObject.transform.localScale = PV.V_1_1_1;
             coinGameObject.SetActive(true);
 
             TransformService.Move(coinGameObject.transform, targetCoinPosition, moveDuration,delegate (bool isDone){

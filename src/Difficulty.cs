@@ -59,13 +59,13 @@ public class Difficulty : MonoBehaviour
 			targetInverseRotationSpeed = playerInverseRotationSpeeds [ScoreManager.score];
 			currentInverseRotationSpeed = GamePlay.current.player.inverseRotationSpeed;
 		}
-		// Eases by deltaTime/0.2 each frame, e.g. 0.016/0.2 = 0.08 of the gap at 60 fps, from a
-		// start value captured only when the target changed.
-		GamePlay.current.player.forwardSpeed = Mathf.Lerp (
+		// Eases by deltaTime/0.2 each frame, e.g. 0.016/0.2 = 0.08 of the gap at 60 fps, from the
+		// value the frame before reached.
+		GamePlay.current.player.forwardSpeed = currentForwardSpeed = Mathf.Lerp (
 													currentForwardSpeed, 
 													targetForwardSpeed, 
 													Time.deltaTime/0.2f);
-		GamePlay.current.player.inverseRotationSpeed = Mathf.Lerp (
+		GamePlay.current.player.inverseRotationSpeed = currentInverseRotationSpeed = Mathf.Lerp (
 														currentInverseRotationSpeed, 
 														targetInverseRotationSpeed, 
 														Time.deltaTime/0.2f);

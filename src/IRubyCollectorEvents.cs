@@ -40,6 +40,16 @@ public class IStoreEvents : MonoBehaviour {
         }
     }
 
+    void OnDestroy()
+    {
+        StoreEvents.OnSoomlaStoreInitialized -= OnSoomlaStoreInitialized;
+        StoreEvents.OnItemPurchaseStarted -= OnItemPurchaseStarted;
+        StoreEvents.OnItemPurchased -= OnItemPurchased;
+        StoreEvents.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
+        StoreEvents.OnMarketPurchaseCancelled -= OnMarketPurchaseCancelled;
+        StoreEvents.OnUnexpectedStoreError -= OnUnexpectedStoreError;
+    }
+
     public void InitializeRestoreTransactionEvents()
     {
         // Callers may invoke this repeatedly. Only the first call subscribes.

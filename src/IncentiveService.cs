@@ -230,7 +230,8 @@ public class IncentiveService : MonoBehaviour {
 	/// Stores local time, so a change to the device clock or time zone moves the next daily offer.
 	/// </summary>
 	void SaveCurrentTime(string key) {
-		string time = System.DateTime.Now.Year + "_" + System.DateTime.Now.Month + "_" + System.DateTime.Now.Day + "_" + System.DateTime.Now.Hour + "_" + System.DateTime.Now.Minute + "_" + System.DateTime.Now.Second;
+		System.DateTime now = System.DateTime.Now;
+		string time = now.Year + "_" + now.Month + "_" + now.Day + "_" + now.Hour + "_" + now.Minute + "_" + now.Second;
 		PlayerPrefs.SetString(key, time);
 	}
 		

@@ -57,7 +57,7 @@ public class IncentiveWheel : MonoBehaviour {
 			rb.AddTorque (-Random.Range(45, 55), ForceMode2D.Impulse);
 			CurrencyManager.instance.TakeVirtualCurrency(100);
 			TransformService.Move(spinButton.transform, new Vector3(0,-1000,0), 0.3f, null);
-		} else {
+		} else if (!isStartedRotating) {
 			NotEnoughCurrency();
 		}
 	}

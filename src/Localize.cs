@@ -150,7 +150,7 @@ public class Localize : MonoBehaviour {
 	}
 
 	public string GetTextWithVariableKey(string key) {
-		string k = GetMemberName<string>(()=>key);
+		string k = key;
 		Debug.Log(k);
 		return currentLanguageKeyPair[k];
 	}

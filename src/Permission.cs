@@ -23,6 +23,13 @@ public class Permission : MonoBehaviour
         NativeActivity.OnPermissionDeniedForever += OnPermissionDeniedForever;
     }
 
+    void OnDestroy()
+    {
+        NativeActivity.OnPermissionGranted -= OnPermissionGranted;
+        NativeActivity.OnPermissionDeniedOnce -= OnPermissionDeniedOnce;
+        NativeActivity.OnPermissionDeniedForever -= OnPermissionDeniedForever;
+    }
+
     /// <summary>
     /// Asks for storage access before sharing. "Share anyway" shares without it.
     /// </summary>

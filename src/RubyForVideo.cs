@@ -41,10 +41,13 @@ public class RubyForVideo : MonoBehaviour
         rubyForVideo.SetActive(false);
         AdExpert.instance.ResetFlags();
         AdExpert.instance.ResetCounter();
-        com.ralvetro.services.AdManager.AdManager.ShowRewardVideoAd(VideoType.GOLD_FOR_VIDEO);
-        // The 25 currency is granted right after the video is requested. It doesn't wait for a
-        // completion callback.
-        DoCelebration();
+        // With a video ready, the 25 currency is granted right after the video is requested. It
+        // doesn't wait for a completion callback.
+        if (IsVideoAvailable())
+        {
+            com.ralvetro.services.AdManager.AdManager.ShowRewardVideoAd(VideoType.GOLD_FOR_VIDEO);
+            DoCelebration();
+        }
     }
 
     public void DoCelebration()

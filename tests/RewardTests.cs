@@ -66,7 +66,7 @@ public class RewardTests : GameTest
 		return AudioSource.played.Count(c => c == clip);
 	}
 
-	static void Receive(string title, string body, string amount)
+	static void Receive(string title, string body, object amount)
 	{
 		Dictionary<string, object> data = new Dictionary<string, object> { { amount == null ? "comeback" : "virtualCurrency", amount } };
 		OneSignal.ReceiveNotification(new OSNotification { payload = new OSNotificationPayload { title = title, body = body, additionalData = data } });
@@ -129,6 +129,10 @@ public class RewardTests : GameTest
 	public void WatchAdOfferShowsTheVideoAndPays25()
 	{
 		Assert.True(Incentive.watchAdButton.activeSelf);
+		AdManager.RewardVideoReady = false;
+		Buttons.WatchAd();
+		Assert.Equal(0, Balance);
+		AdManager.RewardVideoReady = true;
 
 		Buttons.WatchAd();
 		Host.Run(1f);
@@ -196,6 +200,10 @@ public class RewardTests : GameTest
 	{
 		RubyForVideo offer = RubyForVideo.instance;
 		Assert.True(offer.rubyForVideo.activeSelf);
+		AdManager.RewardVideoReady = false;
+		offer.ShowVideo();
+		Assert.Equal(0, Balance);
+		AdManager.RewardVideoReady = true;
 
 		offer.ShowVideo();
 		Host.Run(1f);
@@ -304,7 +312,7 @@ public class RewardTests : GameTest
 	[Fact]
 	public void NotificationOnTheMenuShowsAndGivesItsCoins()
 	{
-		Receive("Gift", "For you", "50");
+		Receive("Gift", "For you", 50L);
 
 		Assert.True(NotificationShown);
 		Assert.Equal("Gift", NotificationText("UITitle"));
@@ -358,6 +366,7 @@ public class RewardTests : GameTest
 		Host.Run(0.5f);
 
 		Receive("Gift", "For you", null);
+		Receive("Gift", "For you", "lots");
 		Host.Run(1f);
 		Assert.False(NotificationShown);
 		Assert.False(PushNotificationHandler.isPushNotificationPending);

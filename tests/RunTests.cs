@@ -118,11 +118,11 @@ public class RunTests : GameTest
 		float speed = player.forwardSpeed;
 		Assert.True(speed > 10);
 		RunUntil(() => ScoreManager.score >= 20);
-		Assert.Equal(speed, player.forwardSpeed);
+		Assert.InRange(player.forwardSpeed, 24.5f, 25f);
 		Assert.Equal(3.5f, player.inverseRotationSpeed);
-		RunUntil(() => ScoreManager.score >= 130);
-		Assert.True(player.forwardSpeed > speed);
-		Assert.True(player.inverseRotationSpeed > 3.5f);
+		RunUntil(() => ScoreManager.score >= 140);
+		Assert.InRange(player.forwardSpeed, 34.5f, 35f);
+		Assert.InRange(player.inverseRotationSpeed, 4.15f, 4.2f);
 	}
 
 	[Fact]

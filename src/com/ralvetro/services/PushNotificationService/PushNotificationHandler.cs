@@ -89,14 +89,13 @@ namespace com.ralvetro.services.PushNotificationService
 
             if (additionalData != null)
             {
-                if (additionalData.ContainsKey(KEY_VIRTUAL_CURRENCY))
+                if (additionalData.ContainsKey(KEY_VIRTUAL_CURRENCY) && int.TryParse(System.Convert.ToString(additionalData[KEY_VIRTUAL_CURRENCY]), out int currency))
                 {
                     // An empty server title falls back to the default congratulation text.
                     title = !string.IsNullOrEmpty(payload.title) ? payload.title : defaultNotificationTitle;
                     message = payload.body;
-                    // The amount must arrive as a numeric string. A non-string value turns into
-                    // null and makes int.Parse throw, and non-numeric text throws too.
-                    amount = int.Parse(additionalData[KEY_VIRTUAL_CURRENCY] as string);
+                    // The amount arrives as a number or a numeric string; anything else gives no reward.
+                    amount = currency;
 
                     if (IsToShowNow() && PushNotification.Instance!=null)
                     {
