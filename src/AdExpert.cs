@@ -381,7 +381,7 @@ public class AdExpert : MonoBehaviour {
         if (IStore.IsPurchased(".removead")) {
 
             AdManager.HideBannerAd();
-            PurchaseManager.Insatnce.CheckToHideRemoveAd();
+            PurchaseManager.Instance.CheckToHideRemoveAd();
 
         }
 

@@ -145,7 +145,7 @@ public class IStoreEvents : MonoBehaviour {
     {
         // This runs on every balance change, including gold spent on goods and gold added by the
         // pack, so all balance displays stay current.
-        PurchaseManager.Insatnce.UpdateBalance();
+        PurchaseManager.Instance.UpdateBalance();
 
         if (IncentiveService.Instance != null)
         {

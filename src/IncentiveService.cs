@@ -97,7 +97,7 @@ public class IncentiveService : MonoBehaviour {
 	/// hidden while an unlock celebration is pending.
 	/// </summary>
 	public void CheckToUnlockCharacter() {
-		if (IStore.GetBalance("vc") >= 100 && PurchaseManager.Insatnce.IsCharactersAvailable() && !isUnlocking) {
+		if (IStore.GetBalance("vc") >= 100 && PurchaseManager.Instance.IsCharactersAvailable() && !isUnlocking) {
 			ActiveUnlockCharacterButton (characterOfferButton);
 		}
 	}
@@ -127,7 +127,7 @@ public class IncentiveService : MonoBehaviour {
 	/// </summary>
 	public void UnlockCharacter() {
 		isUnlocking = true;
-		GameObject character = PurchaseManager.Insatnce.UnlockRandomCharacter ();
+		GameObject character = PurchaseManager.Instance.UnlockRandomCharacter ();
 		itemImage.sprite = character.GetComponent<PlayerInfo> ().characterImage.sprite;
 		// Stopping before playing restarts the burst from its first frame, even if it is still
 		// running.

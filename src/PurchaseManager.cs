@@ -11,7 +11,7 @@ public class PurchaseManager : MonoBehaviour
 	const string KEY_LAST_PLAYER = "p_LastPlayer";
 	const string KEY_LAST_PLATFORM = "p_LastPlatform";
 
-	public static PurchaseManager Insatnce;
+	public static PurchaseManager Instance;
 	public GameObject[] characters;
 	public Text UIBalance;
 	public GameObject removeAdButton;
@@ -24,9 +24,9 @@ public class PurchaseManager : MonoBehaviour
 
 	void Awake()
 	{
-		if (Insatnce == null)
+		if (Instance == null)
 		{
-			Insatnce = this;
+			Instance = this;
 		}
 	}
 

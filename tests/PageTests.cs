@@ -177,8 +177,8 @@ public class PageTests : GameTest
 		Buttons.Buy1000Gold();
 		Buttons.PurchasePage();
 		Host.Run(0.5f);
-		PurchaseManager.Insatnce.SelectItem(GameObject.Find("platform3"));
-		PurchaseManager.Insatnce.SelectItem(GameObject.Find("platform3"));
+		PurchaseManager.Instance.SelectItem(GameObject.Find("platform3"));
+		PurchaseManager.Instance.SelectItem(GameObject.Find("platform3"));
 		Buttons.Back();
 		Host.Run(0.5f);
 

@@ -125,15 +125,15 @@ public class StoreTests : GameTest
 		PurchasePageToggleImage toggles = PurchasePageToggleImage.instance;
 		Assert.Equal("1000", balance.text);
 
-		PurchaseManager.Insatnce.SelectItem(PageItem("char1"));
-		PurchaseManager.Insatnce.SelectItem(PageItem("platform1"));
+		PurchaseManager.Instance.SelectItem(PageItem("char1"));
+		PurchaseManager.Instance.SelectItem(PageItem("platform1"));
 		Assert.Equal("char1", PlayerPrefs.GetString("p_LastPlayer"));
 		Assert.Equal("platform1", PurchaseManager.LastPlatFormName);
 		Assert.NotNull(toggles.ballToggle.sprite);
 		Assert.Same(Picture(PageItem("char1")), toggles.ballToggle.sprite);
 		Assert.Same(Picture(PageItem("platform1")), toggles.platformToggle.sprite);
 
-		PurchaseManager.Insatnce.SelectItem(PageItem("char2"));
+		PurchaseManager.Instance.SelectItem(PageItem("char2"));
 		Assert.True(IStore.IsPurchased("char2"));
 		Assert.Equal("char1", PlayerPrefs.GetString("p_LastPlayer"));
 		Assert.Equal(900, Balance);
@@ -154,8 +154,8 @@ public class StoreTests : GameTest
 		Buttons.PurchasePage();
 		Assert.Equal("char39", PurchasePageToggleImage.instance.ballToggle.sprite.name);
 		Assert.Equal("platform1", PurchasePageToggleImage.instance.platformToggle.sprite.name);
-		PurchaseManager.Insatnce.SelectItem(PageItem("char2"));
-		PurchaseManager.Insatnce.SelectItem(PageItem("char2"));
+		PurchaseManager.Instance.SelectItem(PageItem("char2"));
+		PurchaseManager.Instance.SelectItem(PageItem("char2"));
 		Buttons.Back();
 		Host.Run(1f);
 		Assert.Equal("char2", Player.Instance.meshFilter.sharedMesh.name);
@@ -172,7 +172,7 @@ public class StoreTests : GameTest
 	public void OwnedItemIsNotBoughtAgainAndShortBalanceShowsTheProblem()
 	{
 		Buttons.PurchasePage();
-		PurchaseManager.Insatnce.SelectItem(PageItem("platform2"));
+		PurchaseManager.Instance.SelectItem(PageItem("platform2"));
 
 		Assert.True(IsPopUp(TYPE.ERROR));
 		Assert.False(Notify.Instance.progressBar.activeSelf);
@@ -181,8 +181,8 @@ public class StoreTests : GameTest
 
 		Notify.Instance.Ok();
 		BuyGold();
-		PurchaseManager.Insatnce.SelectItem(PageItem("platform2"));
-		PurchaseManager.Insatnce.SelectItem(PageItem("platform2"));
+		PurchaseManager.Instance.SelectItem(PageItem("platform2"));
+		PurchaseManager.Instance.SelectItem(PageItem("platform2"));
 		Assert.Equal(900, Balance);
 		Assert.Equal("platform2", PurchaseManager.LastPlatFormName);
 	}
@@ -194,7 +194,7 @@ public class StoreTests : GameTest
 		Assert.False(incentive.characterOfferButton.activeSelf);
 		BuyGold();
 		Assert.True(incentive.characterOfferButton.activeSelf);
-		GameObject[] locked = PurchaseManager.Insatnce.characters.Where(c => !IStore.IsPurchased(c.name)).ToArray();
+		GameObject[] locked = PurchaseManager.Instance.characters.Where(c => !IStore.IsPurchased(c.name)).ToArray();
 
 		Buttons.UnloackCharacter();
 
@@ -214,7 +214,7 @@ public class StoreTests : GameTest
 		{
 			BuyGold();
 		}
-		while (PurchaseManager.Insatnce.IsCharactersAvailable())
+		while (PurchaseManager.Instance.IsCharactersAvailable())
 		{
 			Buttons.UnloackCharacter();
 		}
