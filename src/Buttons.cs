@@ -186,7 +186,7 @@ public class Buttons : MonoBehaviour {
 
     private IEnumerator Sharing()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return PV.P5;
         Permission.Instance.AskWritePermission();      
     }
 

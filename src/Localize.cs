@@ -150,9 +150,8 @@ public class Localize : MonoBehaviour {
 	}
 
 	public string GetTextWithVariableKey(string key) {
-		string k = key;
-		Debug.Log(k);
-		return currentLanguageKeyPair[k];
+		Debug.Log(key);
+		return currentLanguageKeyPair[key];
 	}
 
 	/// <summary>

@@ -42,7 +42,7 @@ public class NewUpdate : MonoBehaviour
             FadeTo(blackLayer, blackLayer.color, new Color(blackLayer.color.r, blackLayer.color.g, blackLayer.color.b, .85f), 0.3f);
             FadeTo(light, light.color, new Color(light.color.r, light.color.g, light.color.b, .65f), 0.3f);
             Zoom(componets, new Vector3(1.1f, 1.1f, 1.1f), 0.4f, () => {
-                Zoom(componets, new Vector3(1f, 1f, 1f), 0.5f);
+                Zoom(componets, PV.V_1_1_1, 0.5f);
             });
             
         }
@@ -55,7 +55,7 @@ public class NewUpdate : MonoBehaviour
         // Shrinks to zero before deactivating. isOpen stays true until the whole close animation
         // ends.
         Zoom(componets, new Vector3(1.1f, 1.1f, 1f), 0.1f, () => {
-            Zoom(componets, new Vector3(0f, 0f, 0f), 0.6f, () => {
+            Zoom(componets, Vector3.zero, 0.6f, () => {
                 parent.SetActive(false);
                 isOpen = false;
             });
