@@ -156,7 +156,7 @@ public class GameManager : MonoBehaviour
 		ScoreManager.Instance.SetScoreToGameOverUI ();
 		ScoreManager.Instance.SaveHighScore ();
 		GamePlay.current.platformManager.ResetPlatforms ();
-		// Puts the player back at z=15 with the same speeds that Difficulty uses for score 0.
+		// Puts the player back at z=15 at its starting speeds; Difficulty eases them up from there.
 		GamePlay.current.player.gameObject.transform.position = new Vector3 (0, 0, 15);
 		GlobalData.isInGameOver = false;
 		GlobalData.isInGamePlay = false;
